@@ -9,6 +9,7 @@ namespace Compatibility
     public sealed class SensorBridge
     {
         private static Computer s_computer = null;
+        private static readonly object s_lock = new object();
 
         /// <summary>
         /// Despite the name, returns the first non-null temperature from any enabled hardware, in
@@ -64,33 +65,35 @@ namespace Compatibility
 
         public static void InitializeComputer()
         {
-            // The null check is not locked, so concurrent first calls can each create and open a
-            // Computer.
-            if (s_computer == null)
+            // The lock makes one caller create and open the Computer while the others wait.
+            lock (s_lock)
             {
-                s_computer = new Computer
+                if (s_computer == null)
                 {
-                    IsCpuEnabled = true,
-                    IsMotherboardEnabled = true,
-                    IsControllerEnabled = true,
-                    IsGpuEnabled = true,
-                    IsRing0Enabled = true,
-                    IsMemoryEnabled = false,
-                    IsPsuEnabled = true,
-                    IsStorageEnabled = true,
-                    IsNetworkEnabled = true,
-                    IsBatteryEnabled = true
-                };
+                    s_computer = new Computer
+                    {
+                        IsCpuEnabled = true,
+                        IsMotherboardEnabled = true,
+                        IsControllerEnabled = true,
+                        IsGpuEnabled = true,
+                        IsRing0Enabled = true,
+                        IsMemoryEnabled = false,
+                        IsPsuEnabled = true,
+                        IsStorageEnabled = true,
+                        IsNetworkEnabled = true,
+                        IsBatteryEnabled = true
+                    };
 
-                try
-                {
-                    s_computer.Open();
-                }
-                catch(System.Exception)
-                {
-                    // Rethrow leaves s_computer assigned but possibly unopened, so later calls
-                    // skip Open.
-                    throw;
+                    try
+                    {
+                        s_computer.Open();
+                    }
+                    catch(System.Exception)
+                    {
+                        // A failed Open is retried by the next call.
+                        s_computer = null;
+                        throw;
+                    }
                 }
             }
         }

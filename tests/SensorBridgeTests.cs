@@ -12,6 +12,7 @@ namespace Compatibility.Tests
         public void GetCpuTemperatureReturnsFirstTemperatureFound()
         {
             Environment.SetEnvironmentVariable("HWMON_ROOT", m_root);
+            Assert.Throws<DirectoryNotFoundException>(SensorBridge.InitializeComputer);
 
             Write("hwmon0/in0_input", "1200");
             Write("hwmon0/temp1_input", "");
